@@ -276,7 +276,7 @@ namespace DataTransferTool
 
         private bool OnStep4Finished()
         {
-            return SaveOrUpdateData();
+            return Step4Done() && SaveOrUpdateData();
         }
 
         private bool OnStep3Finished()

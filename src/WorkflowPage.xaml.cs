@@ -1,5 +1,5 @@
 using DataTransferTool.Page;
-using Models.IntegrationAccSystem.SettingsModels.BaseConfigSettings.InvoicesConfiguration;
+using static Models.IntegrationAccSystem.SettingsModels.BaseConfigSettings.InvoicesConfiguration;
 using System;
 using System.Windows;
 using System.Windows.Controls;
