@@ -108,6 +108,7 @@ namespace DataTransferTool.Windows
 			}
 
 			this.AddInvoicesToLoading( this.paymentToInsert, AccountSystemLogOperationEnum.HA_Payment );
+			this.NotifyPropertyChanged( "TotalObjects" );
 		}
 
 		private void TryAddChecks()
