@@ -66,16 +66,7 @@ namespace POPsAPI.Pipe.AccountingSystem.Controllers
             }
             OnProgressChanged(new InvoiceProgressData { Sale = sale.SaleID, Percentage = 50 });
 
-            XElement invoices = Section(doc, "Invoices");
-            XElement existing = invoices.Elements("Invoice").FirstOrDefault(e => (string)e.Attribute("RefNumber") == checkLink);
-            if (existing != null)
-            {
-                existing.ReplaceWith(invoice);
-            }
-            else
-            {
-                invoices.Add(invoice);
-            }
+            Put(Section(doc, "Invoices"), invoice, "RefNumber");
             Save(doc);
             OnProgressChanged(new InvoiceProgressData { Sale = sale.SaleID, Percentage = 100 });
             AccountingSystemLogRepository.LogSale(sale.SaleID, AccountSystemLogOperationEnum.Sale_Insertion);
@@ -140,16 +131,7 @@ namespace POPsAPI.Pipe.AccountingSystem.Controllers
                 new XAttribute("Date", DateText(payment.RegDate)));
             OnProgressChanged(new PaymentProgressData { PaymentID = payment, Percentage = 50 });
 
-            XElement payments = Section(doc, "ReceivedPayments");
-            XElement existing = payments.Elements("ReceivePayment").FirstOrDefault(e => (string)e.Attribute("Ref") == payment.ToLocalRef());
-            if (existing != null)
-            {
-                existing.ReplaceWith(received);
-            }
-            else
-            {
-                payments.Add(received);
-            }
+            Put(Section(doc, "ReceivedPayments"), received, "Ref");
             Save(doc);
             OnProgressChanged(new PaymentProgressData { PaymentID = payment, Percentage = 100 });
             AccountingSystemLogRepository.LogPayment(payment);
@@ -192,6 +174,20 @@ namespace POPsAPI.Pipe.AccountingSystem.Controllers
                 doc.Root.Add(section);
             }
             return section;
+        }
+
+        /// <summary>Adds the element to the section, replacing the one with the same key attribute.</summary>
+        private static void Put(XElement section, XElement element, string key)
+        {
+            XElement existing = section.Elements(element.Name).FirstOrDefault(e => (string)e.Attribute(key) == (string)element.Attribute(key));
+            if (existing != null)
+            {
+                existing.ReplaceWith(element);
+            }
+            else
+            {
+                section.Add(element);
+            }
         }
 
         private static XElement FindInvoice(XDocument doc, string checkLink)

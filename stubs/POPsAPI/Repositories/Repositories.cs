@@ -22,8 +22,7 @@ namespace POPsAPI.Repositories
 
         public static DateTime? GetLastSync(AccountingSystemEnum type)
         {
-            string text = Read(type, "LastSync");
-            return string.IsNullOrEmpty(text) ? (DateTime?)null : DateTime.Parse(text, CultureInfo.InvariantCulture);
+            return PosDatabase.GetDate(Find(PosDatabase.Rows(Table), type), "LastSync");
         }
 
         public static void SetLastSync(AccountingSystemEnum type)
@@ -60,8 +59,9 @@ namespace POPsAPI.Repositories
 
         public static bool IsConfigured(AccountingSystemEnum type)
         {
-            return !string.IsNullOrEmpty(Read(type, "ConfigSettings"))
-                && Read(type, "PosID") == ZENMETOR.Util.clsUtil.getposid().ToString(CultureInfo.InvariantCulture);
+            DataRow row = Find(PosDatabase.Rows(Table), type);
+            return !string.IsNullOrEmpty(PosDatabase.Get(row, "ConfigSettings"))
+                && PosDatabase.Get(row, "PosID") == ZENMETOR.Util.clsUtil.getposid().ToString(CultureInfo.InvariantCulture);
         }
 
         private static DataRow Find(IEnumerable<DataRow> rows, AccountingSystemEnum type)
