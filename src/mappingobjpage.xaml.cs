@@ -104,9 +104,9 @@ namespace DataTransferTool
         /// </summary>
         private void SetPaymentsGrid(Dictionary<string, string> paymentsInfo)
         {
-            // Only children are cleared; row definitions keep accumulating across calls, so a
-            // rerun leaves extra empty rows.
+            // Children and row definitions are both cleared, so a rerun starts from an empty grid.
             paymentMethodGrid.Children.Clear();
+            paymentMethodGrid.RowDefinitions.Clear();
             int count = 0;
             foreach (var item in paymentsInfo)
             {

@@ -47,6 +47,7 @@ namespace DataTransferTool.Windows
 		Dictionary<SyncModelInsertion, object> GridMapping = new Dictionary<SyncModelInsertion, object>();
 		public CancellationTokenSource CancelSource = new CancellationTokenSource();
 		TaskCompletionSource<bool> _flag = new TaskCompletionSource<bool>();
+		SemaphoreSlim _running = new SemaphoreSlim( 1 );
 		private List<HAPaymentID> paymentToInsert = new List<HAPaymentID>();
 		private InsertItemStatus errorList;
 
@@ -59,6 +60,7 @@ namespace DataTransferTool.Windows
 			this.To = to;
 
 			MainWindow.Me.SelectedController.ProgressChanged += this.SelectedController_ProgressChanged;
+			this.Closed += ( s, e ) => MainWindow.Me.SelectedController.ProgressChanged -= this.SelectedController_ProgressChanged;
 			this.InititalState();
 		}
 
@@ -144,7 +146,7 @@ namespace DataTransferTool.Windows
 				// Already-logged sales are requeued only for payment-method changes ("C"), and
 				// only when the newest logged date is older than the sale's last update; logged
 				// inserts, voids and refunds are never resent.
-				if ( rowToUpdate.Count( ) == 0 || (check.SaleType == "C" && DateTime.Parse( rowToUpdate.Max( o => o[ "LastSaleAC_REGDATE" ]?.ToString() ) ) < check.SaleAcLastUpdate) )
+				if ( rowToUpdate.Count( ) == 0 || (check.SaleType == "C" && rowToUpdate.Max( o => DateTime.Parse( o[ "LastSaleAC_REGDATE" ]?.ToString() ) ) < check.SaleAcLastUpdate) )
 				{
 					checksToAdd.Add( check.ToAccountingSaleID( MainWindow.Me.SelectedController ) );
 				}
@@ -219,18 +221,27 @@ namespace DataTransferTool.Windows
 		/// <param name="code"></param>
 		public async void RunCode( Action<CancellationTokenSource> code )
 		{
-			// Blocks until Grid_Loaded has fired.
+			// The run keeps the token source it was started with, so a Stop still reaches it after a
+			// new Start has replaced CancelSource.
+			CancellationTokenSource source = this.CancelSource;
+			// Blocks until Grid_Loaded has fired, then until the previous run has ended, so two runs
+			// never push side by side.
 			await this._flag.Task;
+			await this._running.WaitAsync();
 
 			try
 			{
 				// Any exception from the work is swallowed here; Start handles its own errors
 				// inside the delegate.
-				await Task.Run( () => code( this.CancelSource ) );
+				await Task.Run( () => code( source ) );
 			}
 			catch
 			{
 
+			}
+			finally
+			{
+				this._running.Release();
 			}
 		}
 
@@ -260,7 +271,7 @@ namespace DataTransferTool.Windows
 				this._started = false;
 				this.CancelSource.Cancel();
 				// Stopping only requests cancellation; the running loop exits at its next item
-				// check and resets state again in Start's finally block.
+				// check and resets state again in Start's finally block, unless a new Start followed.
 				this.InititalState();
 			}
 		}
@@ -306,7 +317,7 @@ namespace DataTransferTool.Windows
 				{
 					try
 					{
-						this.BeginProcessInvoices();
+						this.BeginProcessInvoices( c.Token );
 						// This message and the error dialog are reached only when the whole loop
 						// finished; cancellation skips them and also skips recording the last sync
 						// time.
@@ -331,18 +342,23 @@ namespace DataTransferTool.Windows
 					}
 					finally
 					{
-						this._started = false;
-						this.InititalState();
+						// A run that was stopped and followed by a new Start leaves the state to it.
+						if ( c == this.CancelSource )
+						{
+							this._started = false;
+							this.InititalState();
+						}
 					}
 				}
 			);
 		}
 
-		private void BeginProcessInvoices()
+		private void BeginProcessInvoices( CancellationToken token )
 		{
 			// The counters must be reset before mapping, since each CalcTotalToInsertCount call
-			// only adds to them.
+			// only adds to them and a stopped run's last item may have advanced idx after Start.
 			this.totalToSync = 0;
+			this.idx = 0;
 
 			this.CalcTotalToInsertCount( this.salesToInsert );
 			this.CalcTotalToInsertCount( this.salesToVoid );
@@ -352,20 +368,20 @@ namespace DataTransferTool.Windows
 
 			// Operations run in a fixed order: inserts first, then payment-method changes,
 			// refunds, voids and finally house-account payments.
-			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Sale_Insertion ).ToArray(), AccountSystemLogOperationEnum.Sale_Insertion );
-			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Change_paymentMethod ).ToArray(), AccountSystemLogOperationEnum.Change_paymentMethod );
-			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Refund_Sale ).ToArray(), AccountSystemLogOperationEnum.Refund_Sale );
-			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Void_Invoice ).ToArray(), AccountSystemLogOperationEnum.Void_Invoice );
-			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.HA_Payment ).ToArray(), AccountSystemLogOperationEnum.HA_Payment );
+			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Sale_Insertion ).ToArray(), AccountSystemLogOperationEnum.Sale_Insertion, token );
+			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Change_paymentMethod ).ToArray(), AccountSystemLogOperationEnum.Change_paymentMethod, token );
+			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Refund_Sale ).ToArray(), AccountSystemLogOperationEnum.Refund_Sale, token );
+			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.Void_Invoice ).ToArray(), AccountSystemLogOperationEnum.Void_Invoice, token );
+			this.InsertProcess( this.GridMapping.Keys.Where( o => o.Operation == AccountSystemLogOperationEnum.HA_Payment ).ToArray(), AccountSystemLogOperationEnum.HA_Payment, token );
 		}
 
-		private void InsertProcess( SyncModelInsertion[] invoiceModelList, AccountSystemLogOperationEnum operation )
+		private void InsertProcess( SyncModelInsertion[] invoiceModelList, AccountSystemLogOperationEnum operation, CancellationToken token )
 		{
 			foreach ( var loadingInvoice in invoiceModelList )
 			{
 				// Cancellation is checked once per item, so the item already in progress always
 				// finishes.
-				this.CancelSource.Token.ThrowIfCancellationRequested( );
+				token.ThrowIfCancellationRequested( );
 				string localRef = null;
 
 				try
@@ -514,8 +530,7 @@ namespace DataTransferTool.Windows
 		}
 
 		/// <summary>
-		/// The handler is removed only when the finalizer runs; until then the controller's event
-		/// keeps this window reachable.
+		/// The handler is removed when the window closes; removing it here again does nothing.
 		/// </summary>
 		~SyncDataLoading()
 		{
