@@ -55,7 +55,7 @@ namespace DataTransferTool.Windows
 		{
 			this.InitializeComponent();
 
-			this.Loaded += new System.Windows.RoutedEventHandler( this.InvoiceLoading_Loaded );
+			this.Loaded += this.SyncDataLoading_Loaded;
 			this.From = from;
 			this.To = to;
 
@@ -64,7 +64,7 @@ namespace DataTransferTool.Windows
 			this.InititalState();
 		}
 
-		private  void InvoiceLoading_Loaded( object sender, RoutedEventArgs e )
+		private void SyncDataLoading_Loaded( object sender, RoutedEventArgs e )
 		{
 			Task.Run( () =>
 			{
@@ -327,7 +327,7 @@ namespace DataTransferTool.Windows
 						{
 							// The error window is shown through its own dispatcher because this
 							// code runs on a pool thread.
-							this.errorList.Dispatcher.Invoke<bool?>( ( ) => this.errorList.ShowDialog( ) );
+							this.errorList.Dispatcher.Invoke( ( ) => this.errorList.ShowDialog( ) );
 						}
 
 						AccountingSystemRepository.SetLastSync( MainWindow.Me.SelectedController.SystemType );
