@@ -245,7 +245,7 @@ namespace DataTransferTool.Windows
 			}
 		}
 
-		private void Button_Click( object sender, RoutedEventArgs e )
+		private void btnClose_Click( object sender, RoutedEventArgs e )
 		{
 			this.CancelSource.Cancel();
 			this.Close();
