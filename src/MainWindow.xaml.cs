@@ -359,9 +359,9 @@ namespace DataTransferTool
         /// Dialogs and the loading overlay are states of the same group, so showing a dialog hides
         /// the loading overlay, and Base hides both.
         /// </summary>
-        internal void ShowMyDialog(System.Windows.Controls.UserControl eventsDialog)
+        internal void ShowMyDialog(System.Windows.Controls.UserControl dialog)
         {
-            contentControl.Content = eventsDialog;
+            contentControl.Content = dialog;
             VisualStateManager.GoToElementState(grid, "InputBox", true);
         }
 
@@ -521,8 +521,7 @@ namespace DataTransferTool
             try
             {
                 ShowLoading();
-                var setupData = await Task.Run(() => (List<object>)SelectedController.GetSetupData());
-                CurrectSetupData = setupData;
+                CurrectSetupData = await Task.Run(() => (List<object>)SelectedController.GetSetupData());
                 if (configureRequeset)
                 {
                     // ConfigureRequest must have a subscriber. Raising it with none throws, and
